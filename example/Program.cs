@@ -50,6 +50,7 @@ public static class Program
             Input.buttonsDown.Add(0);
         }
         PlayerLoop.Step();
+        Input.axes.Clear();
         Input.buttonsDown.Clear();
     }
 

@@ -114,12 +114,11 @@ public class GameTests
     {
         NoSpawns();
         var life = Find<LifeManager>();
-        Frame();
-        Assert.Equal((97, Color.green), (life.batteryStatus.value, life.batteryColor.color));
-        PlayerLoop.Run(17.5f);
-        Assert.Equal((100 - 3 * 18, Color.yellow), (life.batteryStatus.value, life.batteryColor.color));
-        PlayerLoop.Run(17);
-        Assert.Equal((0, Color.red), (life.batteryStatus.value, life.batteryColor.color));
+        foreach (var (seconds, value, colour) in new[] { (15.5f, 52, Color.green), (1, 49, Color.yellow), (9, 22, Color.yellow), (1, 19, Color.red), (7, 0, Color.red) })
+        {
+            PlayerLoop.Run(seconds);
+            Assert.Equal((value, colour), (life.batteryStatus.value, life.batteryColor.color));
+        }
         Assert.False(GameController.IS_GAME_RUNNING);
     }
 
