@@ -1,6 +1,7 @@
 // The start: does the host's part. Builds scene 0 from the game's classes in code, as its scene would hold
 // them, on the stand-in engine of stubs/UnityEngine, and plays it from typed commands.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -44,7 +45,10 @@ public static class Program
     // One frame, with the Jump key or mouse button 0 down in it.
     public static void Frame(bool jump = false, bool click = false)
     {
-        Input.axes["Jump"] = jump ? 1 : 0;
+        if (jump)
+        {
+            Input.axes["Jump"] = 1;
+        }
         if (click)
         {
             Input.buttonsDown.Add(0);
@@ -167,13 +171,16 @@ public static class Program
         var colour = life.batteryColor.color;
         var gameOver = Object.FindObjectsOfType<GameOverManager>()[0];
         var groups = Object.FindObjectsOfType<BackgroundManager>()[0].backgrounds;
-        var scrolling = Object.FindObjectsOfType<Collider2D>().Where(c => c.GetComponent<ObjectMovement>() != null);
         return $"t={Time.realtimeSinceStartup:0.00} score={gameOver.scoreText.text} battery={life.batteryStatus.value} "
             + (colour == Color.green ? "green" : colour == Color.yellow ? "yellow" : "red")
             + $" level={GameController.CURRENT_LEVEL} y={player.transform.position.y:0.00}"
             + $" isJumping={animator.GetBool("isJumping")} dead={animator.GetBool("dead")}"
             + (gameOver.endingScene.activeSelf ? $" ending=shown final={gameOver.finalScore.text}" : " ending=hidden")
             + $" middle={groups[0].middle.sprite.name}|{groups[1].middle.sprite.name} objects:"
-            + string.Concat(scrolling.Select(c => $" {c.gameObject.name}@{c.transform.position.x:0.0}"));
+            + string.Concat(Spawned().Select(g => $" {g.name}@{g.transform.position.x:0.0}"));
     }
+
+    // The live obstacles and batteries: what scrolls and can be hit.
+    public static IEnumerable<GameObject> Spawned() =>
+        Object.FindObjectsOfType<Collider2D>().Where(c => c.GetComponent<ObjectMovement>() != null).Select(c => c.gameObject);
 }

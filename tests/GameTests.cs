@@ -23,9 +23,6 @@ public class GameTests
 
     static T Find<T>() where T : Component => Object.FindObjectsOfType<T>()[0];
 
-    static IEnumerable<GameObject> Spawned() =>
-        Object.FindObjectsOfType<Collider2D>().Where(c => c.GetComponent<ObjectMovement>() != null).Select(c => c.gameObject);
-
     // Plays as a player would: jumps each obstacle that comes close.
     static void RunDodging(float seconds, Action eachFrame)
     {
