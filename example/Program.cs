@@ -55,7 +55,6 @@ public static class Program
         }
         PlayerLoop.Step();
         Input.axes.Clear();
-        Input.buttonsDown.Clear();
     }
 
     public static void BuildScene()

@@ -35,10 +35,8 @@ public class PlayerMovement : MonoBehaviour
         }
     }
 
-    void FixedUpdate()
+    void Update()
     {
-        // Input is read in FixedUpdate, so a mouse press that falls between physics steps can be
-        // missed.
         float buttonPressed = Input.GetAxisRaw("Jump");
         setAnimation(buttonPressed);
     }

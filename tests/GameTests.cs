@@ -67,7 +67,8 @@ public class GameTests
         PlayerLoop.Run(2);
         Assert.False(animator.GetBool("isJumping"));
         Assert.True(player.runningSound.isPlaying);
-        Frame(click: true);
+        Input.buttonsDown.Add(0);
+        PlayerLoop.Step(false);
         Assert.True(body.velocity.y > 0);
     }
 

@@ -120,7 +120,7 @@ public class WaitForSeconds
     public WaitForSeconds(float seconds) => this.seconds = seconds;
 }
 
-// The host's part: each Step is one frame of frameTime seconds.
+// The host's part: each Step is one frame of frameTime seconds, or a frame too short for a physics step.
 public static class PlayerLoop
 {
     public const float frameTime = 0.02f;
@@ -135,17 +135,20 @@ public static class PlayerLoop
         }
     }
 
-    public static void Step()
+    public static void Step(bool fixedStep = true)
     {
-        Time.realtimeSinceStartup = ++frame * frameTime;
+        Time.realtimeSinceStartup = (fixedStep ? ++frame : frame) * frameTime;
         var objects = GameObject.scene.ToList();
         foreach (var behaviour in objects.SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => !b.started).ToList())
         {
             behaviour.started = behaviour.gameObject.live;
             behaviour.Send("Start");
         }
-        objects.ForEach(g => g.Send("FixedUpdate"));
-        Physics2D.Simulate(objects.Where(g => g.live).ToList());
+        if (fixedStep)
+        {
+            objects.ForEach(g => g.Send("FixedUpdate"));
+            Physics2D.Simulate(objects.Where(g => g.live).ToList());
+        }
         objects.ForEach(g => g.Send("Update"));
         foreach (var routine in routines.ToList())
         {
@@ -160,6 +163,7 @@ public static class PlayerLoop
             }
         }
         GameObject.scene.RemoveAll(g => g.destroyed);
+        Input.buttonsDown.Clear();
     }
 
     public static void Run(float seconds)
