@@ -5,8 +5,9 @@ public class SceneLoader : MonoBehaviour
 {
     public void LoadScene(int level)
     {
-        // The static flag outlives scene loads, so it is reset before the next scene starts.
+        // The statics outlive scene loads, so they are reset before the next scene starts.
         GameController.setGameStart();
+        GameController.CURRENT_LEVEL = 0;
         SceneManager.LoadScene(level);
     }
 }

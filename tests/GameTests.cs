@@ -153,10 +153,12 @@ public class GameTests
     {
         PlayerLoop.Run(2);
         GameController.setGameStop();
+        GameController.upgradeLevel();
         Frame();
         Find<SceneLoader>().LoadScene(0);
         Frame();
         Assert.True(GameController.IS_GAME_RUNNING);
+        Assert.Equal(0, GameController.CURRENT_LEVEL);
         Assert.Equal("1m", Find<ScoreManager>().scoreText.text);
         Assert.Equal(97, Find<LifeManager>().batteryStatus.value);
         Assert.False(Find<GameOverManager>().endingScene.activeSelf);
