@@ -166,7 +166,7 @@ public class BackgroundManager : MonoBehaviour
     }
 
     /// <summary>
-    /// With the default limit of 5, the sixth... rather, the fifth completed lap starts a level
+    /// With the default limit of 5, the fifth completed lap starts a level
     /// change and the count restarts.
     /// </summary>
     void checkSwapCounter()
